@@ -1,0 +1,14 @@
+using System.Diagnostics;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+using UnityEngine.SceneManagement;
+
+namespace Allavex.BlockCoding.BrainBlockMode
+{
+    /// <summary>
+    /// Has no behaviour; the lobby logic lives in GP_LobbyView.
+    /// </summary>
+    public class GP_LobbyController : MonoBehaviour
+    {
+    }
+}

@@ -50,7 +50,7 @@ namespace Allavex.BlockCoding.BrainBlockMode
 
     public class GP_VersionCheck : MonoBehaviour
     {
-        private readonly string host = "https://api.edu-service.example";
+        [SerializeField] private string host = "https://api.edu-service.example";
         private readonly string clientId = "YOUR_CLIENT_ID";
         private readonly string clientSecretKey = "YOUR_CLIENT_SECRET_KEY";
 

@@ -199,20 +199,14 @@ namespace Allavex.BlockCoding.BrainBlockMode
             // never sees it.
             if (IsWalkable(newPos))
             {
-                if(GP_BrainBlockManager.Instance.enStep == Step.Tutorial3)
-                {
-                    // In Tutorial3 a forward move resets the facing to Front, so the block check
-                    // always receives Front for a move.
-                    CurrentDirection = Direction.Front;
-                }
-
                 gridPosition = newPos;
                 UpdatePosition();
 
                 //튜토리얼에서 블록 체크
+                // The block check always receives Front for a move; the facing stays as it is.
                 if (GP_BrainBlockManager.Instance.enStep == Step.Tutorial3)
                 {
-                    GP_Tutorial3.OnBlockCheckEvent?.Invoke(CurrentDirection);
+                    GP_Tutorial3.OnBlockCheckEvent?.Invoke(Direction.Front);
                 }
             }
         }
@@ -242,45 +236,44 @@ namespace Allavex.BlockCoding.BrainBlockMode
         }
 
         /// <summary>
-        /// colorId must be a valid index into every non-empty eye array, or this throws. Id 0 turns
-        /// all colours off, including the one it has just enabled; other ids add a colour without
-        /// hiding the previous one.
+        /// Hides every colour of each eye, then shows colorId; id 0 leaves all hidden. Any other id
+        /// must be a valid index into every non-empty eye array, or this throws.
         /// </summary>
         public void SetColor(int colorId)
         {
             if (frontEyeColor.Length > 0)
             {
-                frontEyeColor[colorId].gameObject.SetActive(true);
-                if (colorId == 0)
+                foreach (Image image in frontEyeColor)
                 {
-                    foreach (Image image in frontEyeColor)
-                    {
-                        image.gameObject.SetActive(false);
-                    }
+                    image.gameObject.SetActive(false);
+                }
+                if (colorId != 0)
+                {
+                    frontEyeColor[colorId].gameObject.SetActive(true);
                 }
             }
 
             if (leftEyeColor.Length > 0)
             {
-                leftEyeColor[colorId].gameObject.SetActive(true);
-                if (colorId == 0)
+                foreach (Image image in leftEyeColor)
                 {
-                    foreach (Image image in leftEyeColor)
-                    {
-                        image.gameObject.SetActive(false);
-                    }
+                    image.gameObject.SetActive(false);
+                }
+                if (colorId != 0)
+                {
+                    leftEyeColor[colorId].gameObject.SetActive(true);
                 }
             }
 
             if (rightEyeColor.Length > 0)
             {
-                rightEyeColor[colorId].gameObject.SetActive(true);
-                if (colorId == 0)
+                foreach (Image image in rightEyeColor)
                 {
-                    foreach (Image image in rightEyeColor)
-                    {
-                        image.gameObject.SetActive(false);
-                    }
+                    image.gameObject.SetActive(false);
+                }
+                if (colorId != 0)
+                {
+                    rightEyeColor[colorId].gameObject.SetActive(true);
                 }
             }
         }

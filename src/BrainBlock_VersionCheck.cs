@@ -71,7 +71,7 @@ namespace Allavex.BlockCoding.BrainBlockMode
         {
             VRWARE_API_Response<ProgramsResponse> apiResponse = await Func_RequestProgramInfo();
             if (apiResponse.status_code != 200)
-                return false;
+                return true;        //확인할 수 없으면 업데이트를 묻지 않는다
 
             bool isLatestVersion = false;
             if (apiResponse.data.programInfo != null && apiResponse.data.programInfo.Length > 0)

@@ -295,6 +295,8 @@ namespace Allavex.BlockCoding.BrainBlockMode
             float posY = -(gridPosition.y - mid_r) * cellSize;
 
             await Task.Delay(1000);
+            if (this == null)
+                return;             //대기 중에 씬을 떠났으면 그리지 않는다
 
             //걷는 사운드
             GP_SoundManager.Instance.Func_Walk();
@@ -308,6 +310,8 @@ namespace Allavex.BlockCoding.BrainBlockMode
         async void UpdateDirection()
         {
             await Task.Delay(1000);
+            if (this == null)
+                return;             //대기 중에 씬을 떠났으면 그리지 않는다
 
             frontEye.SetActive(false);
             leftEye.SetActive(false);

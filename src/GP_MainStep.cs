@@ -51,6 +51,8 @@ namespace Allavex.BlockCoding.BrainBlockMode
         protected virtual async void Func_MissionResult1()
         {
             await Task.Delay(1000);
+            if (this == null)
+                return;             //대기 중에 씬을 떠났으면 판정하지 않는다
             if(GP_BrainBlockManager.Instance.CurrentTag == "Destination")
             {
                 MissionSucces();
@@ -67,6 +69,8 @@ namespace Allavex.BlockCoding.BrainBlockMode
         protected virtual async void Func_MissionResult2(bool isTotalStopover)
         {
             await Task.Delay(1000);
+            if (this == null)
+                return;             //대기 중에 씬을 떠났으면 판정하지 않는다
             if (GP_BrainBlockManager.Instance.CurrentTag == "Destination")
             {
                 if(isTotalStopover)

@@ -78,6 +78,8 @@ namespace Allavex.BlockCoding.BrainBlockMode
         private async void Func_MissionResult()
         {
             await  Task.Delay(5000);
+            if (this == null)
+                return;             //대기 중에 씬을 떠났으면 판정하지 않는다
             Func_MissionResult3(isStopover, isOption);
 
         }

@@ -237,12 +237,15 @@ namespace Allavex.BlockCoding.BrainBlockMode.Tests
         [Fact]
         public void VersionCheckOffersTheUpdaterOnlyWhenTheServerHasANewerVersion()
         {
-            foreach (string version in new[] { "1", "2" })
+            string host = System.Environment.GetEnvironmentVariable("VERSION_API_HOST");
+            // A failed request (here a 404) offers no update.
+            foreach ((string version, string path) in new[] { ("1", ""), ("2", "/missing"), ("2", "") })
             {
                 ServeVersion(version);
+                System.Environment.SetEnvironmentVariable("VERSION_API_HOST", host + path);
                 Engine.Run(0.05f, () => Object.Destroy(GP_Player.Find("Managers")));
                 Load("Lobby");
-                Assert.Equal(version == "2", Until(() => Shown("NotifyPopup"), 3));
+                Assert.Equal(version == "2" && path == "", Until(() => Shown("NotifyPopup"), 3));
             }
             Command("click RightButton");
             Assert.False(Shown("NotifyPopup"));

@@ -52,5 +52,19 @@ namespace Allavex.BlockCoding.BrainBlockMode.Tests
             UnityEngine.Engine.Run(4.5f);
             Assert.False(Shown("FailPopup"));
         }
+
+        [Theory]
+        [InlineData("Step 1", 3.5f, 1f)]
+        [InlineData("Step 4", 5f, 3.5f)]
+        public void LoadingAStepWhileTheResultWaitsDropsThatResult(string scene, float beforeLoad, float afterLoad)
+        {
+            // The time-out comes 3 s after the packet; the result then waits 1 s (Step 4: 5 s).
+            Load(scene);
+            Packet("Front", beforeLoad);
+            Load(scene);
+            UnityEngine.Engine.Run(afterLoad);
+            Packet("Front", 2.7f);
+            Assert.Equal("(-192, 64)", Position());
+        }
     }
 }

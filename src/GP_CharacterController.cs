@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
 
 namespace Allavex.BlockCoding.BrainBlockMode
 {

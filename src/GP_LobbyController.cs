@@ -1,7 +1,4 @@
-using System.Diagnostics;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
-using UnityEngine.SceneManagement;
 
 namespace Allavex.BlockCoding.BrainBlockMode
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = UnityEngine.Debug;
 using UnityEngine.SceneManagement;
 
 namespace Allavex.BlockCoding.BrainBlockMode

@@ -1,8 +1,6 @@
 using System.Diagnostics;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Process = System.Diagnostics.Process;
 
 namespace Allavex.BlockCoding.BrainBlockMode
 {

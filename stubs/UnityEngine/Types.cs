@@ -33,8 +33,6 @@ namespace UnityEngine
         public static int Max(int a, int b) => Math.Max(a, b);
     }
 
-    public static class Random { }
-
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);

@@ -36,8 +36,8 @@ namespace Allavex.BlockCoding.BrainBlockMode
         #endregion
         [SerializeField] private GameObject closePopup;
 
-        int index = 0;
-        int count = 1;
+        int pageIndex = 0;
+        int inputCount = 1;
 
 
         #region Unity Callbacks
@@ -80,10 +80,10 @@ namespace Allavex.BlockCoding.BrainBlockMode
         #region Pages 전환 스크립트
         private void Func_PrevPage()
         {
-            if (index > 0)
+            if (pageIndex > 0)
             {
-                index--;
-                Func_PageShow(index);
+                pageIndex--;
+                Func_PageShow(pageIndex);
             }
         }
         private void Func_NextPage()
@@ -95,12 +95,12 @@ namespace Allavex.BlockCoding.BrainBlockMode
                 nextButton.gameObject.SetActive(false);
             }
 
-            if (index < tutorialPages.Length - 1)
+            if (pageIndex < tutorialPages.Length - 1)
             {
-                index++;
-                Func_PageShow(index);
+                pageIndex++;
+                Func_PageShow(pageIndex);
             }
-            else if (index == tutorialPages.Length - 1)
+            else if (pageIndex == tutorialPages.Length - 1)
             {
                 closePopup.SetActive(true);
             }
@@ -179,10 +179,10 @@ namespace Allavex.BlockCoding.BrainBlockMode
         // 패배 -> 재도전 퀴즈 실행 / 승리 -> 다음 내용
         private void Func_BrainBlockCheck(Direction direction)
         {
-            // count starts at 1, so only the first move is judged. A failed move leaves count at 1
-            // and the next move is judged again. A pass raises it to 2, and later moves are
-            // ignored.
-            if (count == 1) // 단 한 차례의 기회
+            // inputCount starts at 1, so only the first move is judged. A failed move leaves
+            // inputCount at 1 and the next move is judged again. A pass raises it to 2, and later
+            // moves are ignored.
+            if (inputCount == 1) // 단 한 차례의 기회
             {
                 switch (direction)
                 {
@@ -198,7 +198,7 @@ namespace Allavex.BlockCoding.BrainBlockMode
                     // Forward.
                     default: // 성공
                         Debug.Log("성공");
-                        count++;
+                        inputCount++;
                         break;
                 }
 

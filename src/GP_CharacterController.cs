@@ -77,8 +77,7 @@ namespace Allavex.BlockCoding.BrainBlockMode
                     int flat = r * columns + c;
                     // If the array is missing or its length is not exactly columns * rows, every
                     // cell counts as walkable.
-                    bool val = (walkableFlat != null && walkableFlat.Length == columns * rows) ? walkableFlat[flat] : true;
-                    walkable[c, r] = val;
+                    walkable[c, r] = (walkableFlat != null && walkableFlat.Length == columns * rows) ? walkableFlat[flat] : true;
                 }
             }
             // Start cell is always (0,0); clamping keeps it valid even when columns or rows is

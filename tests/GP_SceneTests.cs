@@ -7,11 +7,12 @@ using static Allavex.BlockCoding.BrainBlockMode.Tests.GP_TestPlayer;
 namespace Allavex.BlockCoding.BrainBlockMode.Tests
 {
     /// <summary>
-    /// One test a job, through the scenes of example/ and the scripts of src/. Packets go through
-    /// GP_BrainBlockManager as the port's lines do; moves take 2.5 s, as the character plays them.
+    /// What each scene does, through the scenes of example/ and the scripts of src/. Packets go
+    /// through GP_BrainBlockManager as the port's lines do; moves take 2.5 s, as the character plays
+    /// them.
     /// Cells (column, row) sit at x = (column - 1.5) * 128, y = -(row - 1.5) * 128.
     /// </summary>
-    public class GP_JobTests
+    public class GP_SceneTests
     {
         [Fact]
         public void LobbyButtonsOpenTutorialSelectAStepAndQuit()

@@ -4,9 +4,9 @@ using static Allavex.BlockCoding.BrainBlockMode.Tests.GP_TestPlayer;
 namespace Allavex.BlockCoding.BrainBlockMode.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: the character's moves and eye colours, and the manager's packets.
+    /// Edge cases of the character's moves and eye colours, and of the manager's packets.
     /// </summary>
-    public class GP_RuleTests
+    public class GP_EdgeCaseTests
     {
         [Fact]
         public void Tutorial3MovesGoTheWayTheCharacterFaces()

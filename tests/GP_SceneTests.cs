@@ -238,12 +238,11 @@ namespace Allavex.BlockCoding.BrainBlockMode.Tests
         [Fact]
         public void VersionCheckOffersTheUpdaterOnlyWhenTheServerHasANewerVersion()
         {
-            string host = System.Environment.GetEnvironmentVariable("VERSION_API_HOST");
             // A failed request (here a 404) offers no update.
             foreach ((string version, string path) in new[] { ("1", ""), ("2", "/missing"), ("2", "") })
             {
                 ServeVersion(version);
-                System.Environment.SetEnvironmentVariable("VERSION_API_HOST", host + path);
+                System.Environment.SetEnvironmentVariable("VERSION_API_HOST", VersionHost + path);
                 Engine.Run(0.05f, () => Object.Destroy(GP_Player.Find("Managers")));
                 Load("Lobby");
                 Assert.Equal(version == "2" && path == "", Until(() => Shown("NotifyPopup"), 3));

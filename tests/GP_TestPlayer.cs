@@ -20,6 +20,7 @@ namespace Allavex.BlockCoding.BrainBlockMode.Tests
     {
         internal static readonly string Folder = Directory.CreateTempSubdirectory("brainblock").FullName;
         internal static readonly string ProgramsFile = Path.Combine(Folder, "programs.json");
+        internal static readonly string VersionHost;
 
         static GP_TestPlayer()
         {
@@ -36,7 +37,8 @@ namespace Allavex.BlockCoding.BrainBlockMode.Tests
             probe.Stop();
             new Thread(() => VersionServer.Program.Main(new[] { $"http://127.0.0.1:{port}/", ProgramsFile })) { IsBackground = true }.Start();
             Until(() => Connects(port), 10);
-            Environment.SetEnvironmentVariable("VERSION_API_HOST", $"http://127.0.0.1:{port}");
+            VersionHost = $"http://127.0.0.1:{port}";
+            Environment.SetEnvironmentVariable("VERSION_API_HOST", VersionHost);
 
             GP_Scenes.Register();
             Load("Lobby");
